@@ -68,8 +68,9 @@ namespace LiveDL
                         // extension maps to itself.
                         var tmpFiles = startupArgument.ConcatFileNames.ToDictionary(i => i, i => Path.ChangeExtension(i, Path.GetExtension(startupArgument.DestFilePath))).ToList();
                         var compModel = new FileCompressModel();
-                        // Compression finishes for every file before any source is deleted or
-                        // joined, so one failed compression throws before any source is removed.
+                        // Compress deletes each source only after ffmpeg succeeds, so a failed
+                        // compression throws with its own source kept and nothing joined; the
+                        // sources compressed before it are already replaced by their outputs.
                         tmpFiles.ForEach(i => compModel.Compress(i.Key, i.Value, startupArgument.Rotation));
                         // 一時ファイルの削除
                         tmpFiles.ForEach(i => File.Delete(i.Key));

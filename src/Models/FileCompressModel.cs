@@ -28,6 +28,7 @@ namespace LiveDL.Models
         /// <param name="rotation">被写体の回転角度</param>
         /// <exception cref="System.ArgumentNullException"><paramref name="sourceFilePath"/> または <paramref name="destFilePath"/> がnullです。</exception>
         /// <exception cref="System.IO.FileNotFoundException">変換元の動画が存在しない</exception>
+        /// <exception cref="System.ApplicationException">FFMpegが失敗した（変換元は削除しない）</exception>
         public void Compress(string sourceFilePath, string destFilePath, Rotation rotation)
         {
             // An empty path is rejected the same way as null.
@@ -45,6 +46,7 @@ namespace LiveDL.Models
             {
                 proc.Start();
                 proc.WaitForExit();
+                if (proc.ExitCode != 0) { throw new ApplicationException(String.Format("動画の圧縮に失敗しました。FFMpeg result={0}", proc.ExitCode)); }
                 File.Delete(sourceFilePath);    // ソースファイルを削除する
                 Logger.Info("ファイルの圧縮処理が完了しました。");
             }
