@@ -24,7 +24,7 @@ namespace LiveDL.Entity
         public string DestFilePath { get; private set; }
 
         /// <summary>変換元動画ファイルのパス（先頭の SOURCE）</summary>
-        public string SourceFilePath { get; private set; }
+        public string SourceFilePath => ConcatFileNames[0];
 
         /// <summary>結合対象動画ファイルのパス（すべての SOURCE）</summary>
         public string[] ConcatFileNames { get; private set; }
@@ -44,7 +44,6 @@ namespace LiveDL.Entity
                 Mode = mode,
                 Rotation = mode == ApplicationMode.FileConcat ? Rotation.Rotate0 : (Rotation)Enum.Parse(typeof(Rotation), arguments[1], true),
                 DestFilePath = Path.GetFullPath(arguments[2]),
-                SourceFilePath = Path.GetFullPath(arguments[3]),
                 ConcatFileNames = arguments.Skip(3).Select(Path.GetFullPath).ToArray(),
             };
         }
