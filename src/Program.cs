@@ -62,11 +62,10 @@ namespace LiveDL
                         break;
                     case ApplicationMode.FileConcatAndCompress:
                         Logger.Info("圧縮モード&結合モードで起動します");
-                        // Each source gets a temp output path with the destination's extension,
-                        // e.g. "a.flv" with dest "out.mp4" becomes "a.mp4". ToDictionary throws on
-                        // duplicate source names, and a source that already has the destination's
-                        // extension maps to itself.
-                        var tmpFiles = startupArgument.ConcatFileNames.ToDictionary(i => i, i => Path.ChangeExtension(i, Path.GetExtension(startupArgument.DestFilePath))).ToList();
+                        // Each source gets a temp output path with the destination's extension added,
+                        // e.g. "a.flv" with dest "out.mp4" becomes "a.flv.mp4", so it never equals the
+                        // source. ToDictionary throws on duplicate source names.
+                        var tmpFiles = startupArgument.ConcatFileNames.ToDictionary(i => i, i => i + Path.GetExtension(startupArgument.DestFilePath)).ToList();
                         var compModel = new FileCompressModel();
                         // Compress deletes each source only after ffmpeg succeeds, so a failed
                         // compression throws with its own source kept and nothing joined; the

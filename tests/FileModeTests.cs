@@ -77,9 +77,10 @@ namespace LiveDL.Tests
         public void FileConcatAndCompress_LeavesOneJoinedFile()
         {
             MakeClip("a.mkv");
-            MakeClip("b.mkv");
-            RunLiveDL("fileconcatandcompress rotate0 out.mp4 a.mkv b.mkv");
+            MakeClip("b.mp4");  // 結合先と同じ拡張子の SOURCE
+            RunLiveDL("fileconcatandcompress rotate0 out.mp4 a.mkv b.mp4");
             Assert.Equal(new[] { "out.mp4" }, Directory.GetFiles(dir).Select(Path.GetFileName));
+            Assert.InRange(Double.Parse(Probe(Path.Combine(dir, "out.mp4"), "format=duration"), CultureInfo.InvariantCulture), 1.9, 2.2);
         }
 
         [Fact]
